@@ -1,0 +1,4 @@
+public class ActorPartialGameObject : ActorGameObject
+{
+    public bool syncFace = false;
+}

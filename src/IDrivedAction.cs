@@ -1,0 +1,5 @@
+public interface IDrivedAction
+{
+    bool IsPending();
+    void Drive(float elapseSec);
+}

@@ -1,0 +1,4 @@
+public interface Iretrievable
+{
+    void OnRecycle();
+}

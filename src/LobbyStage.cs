@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LobbyStage : MonoBehaviour
+{
+
+    private void Awake()
+    {
+
+    }
+
+}

@@ -1,0 +1,6 @@
+public enum MoveState
+{
+    Null,
+    UnReach,
+    Reached
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TacticsMgr : Singleton<TacticsMgr> 
+{
+    public void ChooseTactics(ActorSword actorSword)
+    {
+    }
+}
