@@ -2,7 +2,7 @@
 public class ConfigMgr : Singleton<ConfigMgr> {
 
     /// <summary>
-    /// When true, LogMgr drops Info messages.
+    /// When true, LogMgr drops Trace messages.
     /// </summary>
     public bool mIsPublic;
 }

@@ -9,9 +9,9 @@ public class LogMgr {
 
     public static void Log(ClientLogType logType, string format, params object[] args) {
 
-        // Info messages are dropped when ConfigMgr.mIsPublic is set, and other levels always
+        // Trace messages are dropped when ConfigMgr.mIsPublic is set, and other levels always
         // print.
-        if (Singleton<ConfigMgr>.instance.mIsPublic && logType == ClientLogType.Info) {
+        if (Singleton<ConfigMgr>.instance.mIsPublic && logType == ClientLogType.Trace) {
             return;
         }
 

@@ -118,7 +118,7 @@ public class ReliveWnd : WindowBase
 
     IEnumerator Co_ReliveCountDown()
     {
-        int time = CsvGeneral.GetInt(eCsvGeneral.dead_countdown);
+        int time = CsvGeneral.GetInt((int)GeneralKey.CodeReliveWndCountDownTime);
 
         for (int i = 0; i < time; ++i)
         {

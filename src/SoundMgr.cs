@@ -73,12 +73,12 @@ public class SoundMgr: Singleton<SoundMgr>
     {
         //添加声音播放器
         GameObject goMusic = new GameObject("go_music");
-        DontDestroyOnLoad(goMusic);
+        GameObject.DontDestroyOnLoad(goMusic);
         mMusicSource = goMusic.AddComponent<AudioSource>();
 
         //添加音乐播放器
         GameObject goAudio = new GameObject("go_audio");
-        DontDestroyOnLoad(goAudio);
+        GameObject.DontDestroyOnLoad(goAudio);
         mAudioSource = goAudio.AddComponent<AudioSource>();
         goAudio.AddComponent<AudioListener>();
 

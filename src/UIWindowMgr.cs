@@ -181,7 +181,7 @@ public class UIWindowMgr
     }
 
     
-    public static void OpenConfirmCancelWnd(ConfirmCancelWndType type, string title, string content, Action onConfirm, Action onCancel)
+    public static void OpenConfirmCancelWnd(ConfirmCancelWndType type, string title, string content, Action onConfirm = null, Action onCancel = null)
     {
         ConfirmCancelWndBiz confirmCancelWndBiz = new ConfirmCancelWndBiz(type, title, content, onConfirm, onCancel);
         OpenWnd<ConfirmCancelWnd>(confirmCancelWndBiz);
