@@ -248,24 +248,19 @@ namespace UnityEngine
             return transform.GetComponentInChildren<T>(includeInactive);
         }
 
-        /** Finds an active object by name, or by a path from a root object. */
+        /** Finds an active object by a path from a root object, else by name at any depth. */
         public static GameObject Find(string name)
         {
             string[] parts = name.Trim('/').Split('/');
-            foreach (Transform root in EngineLoop.sRoots.ToArray())
+            for (int pass = 0; pass < (parts.Length == 1 ? 2 : 1); pass++)
             {
-                if (root.gameObject.mDestroyed)
+                foreach (Transform root in EngineLoop.sRoots.ToArray())
                 {
-                    continue;
-                }
-                Transform found = root.name == parts[0] ? root.Find(string.Join("/", parts, 1, parts.Length - 1)) : null;
-                if (found == null && parts.Length == 1)
-                {
-                    found = root.FindDeep(parts[0]);
-                }
-                if (found != null && found.gameObject.activeInHierarchy)
-                {
-                    return found.gameObject;
+                    Transform found = pass == 1 ? root.FindDeep(name) : (root.name == parts[0] ? root.Find(string.Join("/", parts, 1, parts.Length - 1)) : null);
+                    if (found != null && found.gameObject.activeInHierarchy)
+                    {
+                        return found.gameObject;
+                    }
                 }
             }
             return null;
