@@ -100,6 +100,7 @@ public class CombatMgr : Singleton<CombatMgr>,IDrivedAction
 		for(int i = 0; i < mActorSwords.Count; i++)
 		{
 			mActorSwords[i].Die(string.Empty);
+			Coroutine.StopCoroutine(string.Format("Co_Die_{0}", mActorSwords[i].mName));
 		}
 		mActorSwords.Clear();
 		mReliveList.Clear();
