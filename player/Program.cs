@@ -163,7 +163,8 @@ public static class Program
             if (root.activeSelf && root.GetComponent<Canvas>() == null)
             {
                 Vector3 pos = root.transform.position;
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[world] {0} pos={1:F2};{2:F2} angle={3:F1}", root.name, pos.x, pos.y, root.transform.localEulerAngles.z));
+                // Rounding first, then adding zero, prints -0.001 as 0.00 rather than -0.00.
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[world] {0} pos={1:F2};{2:F2} angle={3:F1}", root.name, Math.Round(pos.x, 2) + 0.0, Math.Round(pos.y, 2) + 0.0, root.transform.localEulerAngles.z));
             }
         }
     }

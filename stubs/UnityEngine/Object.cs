@@ -95,11 +95,6 @@ namespace UnityEngine
         {
             return base.GetHashCode();
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object

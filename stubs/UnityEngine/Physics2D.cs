@@ -58,7 +58,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
     }
 
@@ -92,7 +91,6 @@ namespace UnityEngine
                 {
                     hit.collider = box;
                     hit.distance = enter;
-                    hit.point = origin + dir * enter;
                 }
             }
             if (hit.collider == null)

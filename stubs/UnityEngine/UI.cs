@@ -89,15 +89,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
-        /** Calls set up in the prefab; they run before the listeners added at run time. */
+        /** The calls that the prefab binds. */
         internal System.Collections.Generic.List<System.Action> mPersistentCalls = new System.Collections.Generic.List<System.Action>();
 
         protected void InvokePersistent()
@@ -111,20 +107,9 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
-        UnityAction mListeners;
-
-        public void AddListener(UnityAction call)
-        {
-            mListeners += call;
-        }
-
         public void Invoke()
         {
             InvokePersistent();
-            if (mListeners != null)
-            {
-                mListeners();
-            }
         }
     }
 
