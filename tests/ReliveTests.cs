@@ -123,8 +123,8 @@ public class ReliveTests : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         KillPlayer();
         // This game ran as the device before, where the countdown may have turned the button off.
-        GameObject.Find(Relive + "BtnWatchAd").GetComponent<Button>().interactable = true;
-        mGame.Run("click " + Relive + "BtnWatchAd");
+        GameObject.Find(Relive + "Btn_ReliveWatchAd").GetComponent<Button>().interactable = true;
+        mGame.Run("click " + Relive + "Btn_ReliveWatchAd");
         Assert.True(mCombat.mActorSword.IsAlive);
         Assert.False(UIWindowMgr.IsWndOpen<ReliveWnd>());
         Assert.Equal(1000, LocalPrefab.GetInt(LocalPrefab.Key.InkNum.ToString()));
@@ -139,9 +139,9 @@ public class ReliveTests : IDisposable
         // The countdown shows the watch-ad button as ready once a video has loaded.
         mGame.Run("wait 2");
         Assert.True(Singleton<PlatformCaller>.instance.mIsVideoReady);
-        Assert.True(GameObject.Find(Relive + "BtnWatchAd").GetComponent<Button>().interactable);
+        Assert.True(GameObject.Find(Relive + "Btn_ReliveWatchAd").GetComponent<Button>().interactable);
 
-        mGame.Run("click " + Relive + "BtnWatchAd\nwait 0.04");
+        mGame.Run("click " + Relive + "Btn_ReliveWatchAd\nwait 0.04");
         string output = mGame.TakeOutput();
         Assert.Matches(new Regex("OnVideoAdPlayStart.*OnVideoAdPlayEnd.*OnVideoAdClose.*OnEvent_VideoAdClose", RegexOptions.Singleline), output);
         Assert.True(mCombat.mActorSword.IsAlive);
@@ -149,9 +149,13 @@ public class ReliveTests : IDisposable
         // Closing the window asks for the next video, which is not ready yet.
         Assert.False(Singleton<PlatformCaller>.instance.mIsVideoReady);
 
+        // A video that fails to load asks for another: until it loads, a tap shows the dialog.
         KillPlayer();
-        Assert.False(GameObject.Find(Relive + "BtnWatchAd").GetComponent<Button>().interactable);
-        GameObject.Find("UIRoot/WndPopUp/ReliveWnd").GetComponent<ReliveWnd>().OnBtn_ReliveWatchAd();
+        mGame.Run("wait 2");
+        Assert.True(GameObject.Find(Relive + "Btn_ReliveWatchAd").GetComponent<Button>().interactable);
+        GameObject.Find("GameRoot").SendMessage("OnVideoAdFailed");
+        Assert.False(Singleton<PlatformCaller>.instance.mIsVideoReady);
+        mGame.Run("click " + Relive + "Btn_ReliveWatchAd");
         Assert.Equal("广告还没加载好，请稍后重试", Text("UIRoot/WndRootModel/ConfirmCancelWnd/txtContent"));
         Assert.False(mCombat.mActorSword.IsAlive);
         mGame.Run("click UIRoot/WndRootModel/ConfirmCancelWnd/Btn_Confirm");
