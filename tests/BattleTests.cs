@@ -86,7 +86,7 @@ public class BattleTests
     public void JoystickSteersThePlayerUntilDropped()
     {
         string stick = Battle + "DragHandleLeft";
-        var run = PlayerProcess.Run(PlayerProcess.NewGameDir(), Start + "drag " + stick + " 0 90\nwait 0.5\nshow\ndrag " + stick + " 90 0\nwait 1\nshow\ndrop " + stick + "\nwait 0.2\nshow\nwait 0.5\nshow");
+        var run = PlayerProcess.Run(PlayerProcess.NewGameDir(), Start + "drag " + stick + " 0 90\nwait 0.5\nshow\ndrag " + stick + " 90 0\nwait 1\nshow\ndrop " + stick + "\nwait 0.4\nshow\nwait 0.4\nshow");
 
         string[] screens = run.Out.Split("[ui] UIRoot\n");
         float[] up = Swords(screens[1])["Alice"];

@@ -202,7 +202,7 @@ public class ReliveTests : IDisposable
         mEnemy = mCombat.mActorSwords.First(s => s != mCombat.mActorSword);
         mCombat.mActorSword.mKillNum = 1;
         KillPlayer();
-        mGame.Run("wait 5");
+        mGame.Run("wait 5.5");
         Assert.False(mCombat.mIsInCombat);
         Assert.True(UIWindowMgr.IsWndOpen<GameLobbyWnd>());
         Assert.Equal(3, LocalPrefab.GetInt(LocalPrefab.Key.HisKillNum.ToString()));

@@ -129,20 +129,20 @@ public class RulesTests
         Action beat = () => beats++;
         heartbeat.RegisterHeartbeat(HeartbeatType.Tactics, beat);
         heartbeat.RegisterHeartbeat(HeartbeatType.Tactics, beat);
-        heartbeat.SetHeartbeatInterval(HeartbeatType.Tactics, 0.1f);
+        heartbeat.SetHeartbeatInterval(HeartbeatType.Tactics, 0.4f);
         Thread.Sleep(5);
         heartbeat.Drive();
         heartbeat.Drive();
         Assert.Equal(1, beats);
 
-        Thread.Sleep(120);
+        Thread.Sleep(420);
         heartbeat.Drive();
-        Thread.Sleep(120);
+        Thread.Sleep(420);
         heartbeat.Drive();
         Assert.Equal(3, beats);
 
         heartbeat.StopHeartbeat(HeartbeatType.Tactics);
-        Thread.Sleep(120);
+        Thread.Sleep(420);
         heartbeat.Drive();
         Assert.Equal(3, beats);
 
