@@ -184,6 +184,20 @@ public class ReliveTests : IDisposable
     }
 
     [Fact]
+    public void QuitRightAfterDeathsStartsACleanSecondBattle()
+    {
+        // The swords that died in the constructor are still waiting their second before relive.
+        mGame.Run("click " + Battle + "Btn_Quit");
+        mGame.StartBattle();
+        mGame.Run("wait 1.2");
+        Assert.Equal(8, mCombat.mActorSwords.Select(s => s.mBindBattleActor.id).Distinct().Count());
+        Assert.Equal(8, mCombat.mActorSwords.Count);
+        // None of the old battle's dead comes back as a second copy of a sword.
+        Assert.Empty(mCombat.mReliveList);
+        mGame.TakeOutput();
+    }
+
+    [Fact]
     public void GivingUpEndsTheBattleAndKeepsTheBestKillCount()
     {
         LocalPrefab.SetInt(LocalPrefab.Key.HisKillNum.ToString(), 2);
