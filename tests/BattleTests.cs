@@ -253,7 +253,7 @@ public class ArenaTests : IDisposable
         Assert.True(me.IsAlive);
         Assert.Equal(1, me.mKillNum);
         Assert.Equal(1, mCombat.GetRankPlayer(me.mBindBattleActor.id).mScore);
-        Assert.NotNull(GameObject.Find("suijian2"));
+        Assert.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(enemy.mDiePos));
         Assert.Contains("[sound] die", mGame.TakeOutput());
 
         mGame.Run("wait 0.6");

@@ -57,6 +57,7 @@ public class ReliveTests : IDisposable
         mEnemy.LocalMoveTo(me.GetLocalPosition() + new Vector2(0.5f, 0));
         mGame.Run("wait 0.04");
         Assert.False(me.IsAlive);
+        Assert.False(UIWindowMgr.IsWndOpen<ReliveWnd>());
         mGame.Run("wait 1");
         Assert.True(UIWindowMgr.IsWndOpen<ReliveWnd>());
     }
