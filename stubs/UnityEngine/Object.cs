@@ -389,7 +389,7 @@ namespace UnityEngine
         {
             if (routine != null)
             {
-                routine.mStopped = true;
+                routine.mDone = true;
             }
         }
     }
@@ -413,7 +413,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour mOwner;
         internal IEnumerator mRoutine;
-        internal bool mStopped;
+        /** Set when the routine ends or is stopped; a routine stopped in its own step ends there. */
         internal bool mDone;
         internal float mResumeTime;
         internal int mYieldFrame;
@@ -436,7 +436,7 @@ namespace UnityEngine
                 Debug.LogError(e.ToString());
                 more = false;
             }
-            if (!more || mStopped)
+            if (!more || mDone)
             {
                 mDone = true;
                 return;

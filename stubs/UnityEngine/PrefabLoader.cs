@@ -49,30 +49,13 @@ namespace UnityEngine
         /** Builds the inert asset object of a prefab: no Awake, no Update, unseen by Find. */
         internal static GameObject LoadAsset(string path)
         {
-            EngineLoop.sBuilding++;
-            try
-            {
-                return Build(GetFile(path), true);
-            }
-            finally
-            {
-                EngineLoop.sBuilding--;
-            }
+            return BuildWhole(GetFile(path), true);
         }
 
         /** Builds a fresh live copy from the file, then wakes it if it is active. */
         internal static GameObject Instantiate(PrefabFile file)
         {
-            GameObject root;
-            EngineLoop.sBuilding++;
-            try
-            {
-                root = Build(file, false);
-            }
-            finally
-            {
-                EngineLoop.sBuilding--;
-            }
+            GameObject root = BuildWhole(file, false);
             if (EngineLoop.sBuilding == 0 && root.activeInHierarchy)
             {
                 EngineLoop.AwakeTree(root);
@@ -80,11 +63,25 @@ namespace UnityEngine
             return root;
         }
 
+        /** Builds the file with Awake held back until the whole tree stands. */
+        static GameObject BuildWhole(PrefabFile file, bool isAsset)
+        {
+            EngineLoop.sBuilding++;
+            try
+            {
+                return Build(file, isAsset);
+            }
+            finally
+            {
+                EngineLoop.sBuilding--;
+            }
+        }
+
         static GameObject Build(PrefabFile file, bool isAsset)
         {
             Context ctx = new Context();
             ctx.mFile = file;
-            ctx.mRoot = BuildNode(ctx, file.mRoot, null, isAsset);
+            BuildNode(ctx, file.mRoot, null, isAsset);
             foreach (Action assignment in ctx.mAssignments)
             {
                 assignment();
