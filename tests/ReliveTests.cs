@@ -42,21 +42,42 @@ public class ReliveTests : IDisposable
         mGame.QuitBattle();
     }
 
-    /** The enemy speeds into the player's sword, then the relive window opens 1 s later. */
+    /**
+     * The enemy speeds into the player's sword, then the relive window opens 1 s later. Each death
+     * is arranged from a living player and an enemy that is not speeding, whatever the swords did
+     * before; the other AI swords, back from a relive or new in a second battle, are taken out.
+     */
     void KillPlayer()
     {
-        // A status added in the last frame takes effect in the next one.
-        mGame.Run("wait 0.04");
         ActorSword me = mCombat.mActorSword;
+        Assert.True(me.IsAlive);
+        if (!mEnemy.IsAlive)
+        {
+            mEnemy = mCombat.mActorSwords.First(s => s != me && s.IsAlive);
+        }
+        foreach (ActorSword other in mCombat.mActorSwords.Where(s => s != me && s != mEnemy && s.IsAlive).ToList())
+        {
+            other.Die(string.Empty);
+        }
+        mEnemy.mWillSpeed = false;
+        mEnemy.SetSpeedUp(false);
+        mEnemy.mEnergy.Set(0);
+        Vector2 pos = me.GetLocalPosition();
+        mEnemy.LocalMoveTo(pos + new Vector2(pos.x > 0 ? -5f : 5f, 0));
+        // A status added in the last frame takes effect in the next one, and an ended one is
+        // dropped in the next one.
+        mGame.Run("wait 0.04");
         me.EndUnBeatableStatus();
         mEnemy.EndUnBeatableStatus();
-        mEnemy.mEnergy.Set(200);
         mGame.Run("wait 0.04");
+        Assert.True(me.IsAlive && mEnemy.IsAlive && !mEnemy.IsInSpeedUp);
+        mEnemy.mEnergy.Set(200);
         mEnemy.mWillSpeed = true;
         mEnemy.SetSpeedUp(true);
         mEnemy.LocalMoveTo(me.GetLocalPosition() + new Vector2(0.5f, 0));
         mGame.Run("wait 0.04");
         Assert.False(me.IsAlive);
+        Assert.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(me.mDiePos));
         Assert.False(UIWindowMgr.IsWndOpen<ReliveWnd>());
         mGame.Run("wait 1");
         Assert.True(UIWindowMgr.IsWndOpen<ReliveWnd>());
@@ -80,7 +101,6 @@ public class ReliveTests : IDisposable
         KillPlayer();
         string output = mGame.TakeOutput();
         Assert.Contains("[sound] die", output);
-        Assert.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(me.mDiePos));
 
         Assert.Equal(mEnemy.mName, Text(Relive + "TxtKiller"));
         Assert.Equal("5", Digits(Relive + "ImgReliveCostInk"));
