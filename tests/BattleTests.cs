@@ -266,6 +266,7 @@ public class ArenaTests : IDisposable
         Assert.NotSame(enemy, back);
         Assert.True(back.IsAlive && back.IsUnBeatable());
         Assert.NotEqual(enemy.mDiePos, back.GetLocalPosition());
+        Assert.DoesNotContain(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(enemy.mDiePos));
         SpriteRenderer look = GameObject.Find(back.mName).GetComponent<SpriteRenderer>();
         float alpha = look.color.a;
         mGame.Run("wait 0.2");

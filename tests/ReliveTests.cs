@@ -101,6 +101,8 @@ public class ReliveTests : IDisposable
         KillPlayer();
         string output = mGame.TakeOutput();
         Assert.Contains("[sound] die", output);
+        // The death effect is gone once its clip has played.
+        Assert.DoesNotContain(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(me.mDiePos));
 
         Assert.Equal(mEnemy.mName, Text(Relive + "TxtKiller"));
         Assert.Equal("5", Digits(Relive + "ImgReliveCostInk"));

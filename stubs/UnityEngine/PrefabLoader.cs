@@ -9,6 +9,7 @@
  * enum name or text ("quoted" when it holds spaces), or a vector as x;y;z. Commas separate array
  * items. onClick=Type.Method and onValueChanged=Type.Method(path) bind an event to the method of
  * the component of that type in the same file, with the node at path as its argument.
+ * Animator clips=state:seconds:event sends the event to the object when that state's clip ends.
  */
 using System;
 using System.Collections.Generic;

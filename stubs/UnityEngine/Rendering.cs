@@ -1,10 +1,13 @@
 /*
  * Stand-in for Unity's camera and renderers. The camera is orthographic: WorldToScreenPoint and
  * ScreenToWorldPoint use its position, orthographicSize and the screen size, and Camera.main is
- * the enabled camera tagged MainCamera. Renderers and the Animator keep the values they are given;
- * nothing is drawn. Gizmos hold their colour.
+ * the enabled camera tagged MainCamera. Renderers keep the values they are given; nothing is drawn.
+ * Animator.Play plays a state: where the prefab gives that state a clip, the clip's end event goes
+ * to its GameObject after the clip's length in game time, as Unity's animation event. Gizmos hold
+ * their colour.
  */
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -69,12 +72,31 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
+        /** Stand-in only: the clips that end with an event, each as state:seconds:event. */
+        public string[] clips = new string[0];
         /** The state that Play last asked for. */
         internal string mState;
+        int mPlays;
 
         public void Play(string stateName)
         {
             mState = stateName;
+            int play = ++mPlays;
+            foreach (string clip in clips)
+            {
+                string[] parts = clip.Split(':');
+                if (parts[0] == stateName)
+                {
+                    // A state played again, or a destroyed object, cancels the old clip's event.
+                    EngineLoop.After(float.Parse(parts[1], CultureInfo.InvariantCulture), () =>
+                    {
+                        if (play == mPlays && !mDestroyed)
+                        {
+                            gameObject.SendMessage(parts[2]);
+                        }
+                    });
+                }
+            }
         }
     }
 
