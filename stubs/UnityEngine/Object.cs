@@ -443,7 +443,7 @@ namespace UnityEngine
             }
             WaitForSeconds wait = mRoutine.Current as WaitForSeconds;
             // It resumes in a later frame, once game time reaches the end of the wait.
-            mResumeTime = wait != null ? Time.time + wait.mSeconds - 0.0001f : Time.time;
+            mResumeTime = wait != null ? EngineLoop.DueTime(wait.mSeconds) : Time.time;
             mYieldFrame = EngineLoop.sFrame;
         }
     }
