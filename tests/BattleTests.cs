@@ -253,7 +253,7 @@ public class ArenaTests : IDisposable
         Assert.True(me.IsAlive);
         Assert.Equal(1, me.mKillNum);
         Assert.Equal(1, mCombat.GetRankPlayer(me.mBindBattleActor.id).mScore);
-        Assert.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(enemy.mDiePos));
+        Assert.True(GameFixture.DeathEffectAt(enemy.mDiePos));
         Assert.Contains("[sound] die", mGame.TakeOutput());
 
         mGame.Run("wait 0.6");
@@ -266,7 +266,7 @@ public class ArenaTests : IDisposable
         Assert.NotSame(enemy, back);
         Assert.True(back.IsAlive && back.IsUnBeatable());
         Assert.NotEqual(enemy.mDiePos, back.GetLocalPosition());
-        Assert.DoesNotContain(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(enemy.mDiePos));
+        Assert.False(GameFixture.DeathEffectAt(enemy.mDiePos));
         SpriteRenderer look = GameObject.Find(back.mName).GetComponent<SpriteRenderer>();
         float alpha = look.color.a;
         mGame.Run("wait 0.2");

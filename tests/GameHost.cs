@@ -6,6 +6,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -106,6 +107,12 @@ public class GameFixture
         string errors = mErr.ToString();
         mErr.GetStringBuilder().Clear();
         return errors;
+    }
+
+    /** Whether a death effect (suijian2) stands at the place in the world. */
+    public static bool DeathEffectAt(Vector2 place)
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Any(go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(place));
     }
 
     public void Run(string script)

@@ -77,7 +77,7 @@ public class ReliveTests : IDisposable
         mEnemy.LocalMoveTo(me.GetLocalPosition() + new Vector2(0.5f, 0));
         mGame.Run("wait 0.04");
         Assert.False(me.IsAlive);
-        Assert.Contains(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(me.mDiePos));
+        Assert.True(GameFixture.DeathEffectAt(me.mDiePos));
         Assert.False(UIWindowMgr.IsWndOpen<ReliveWnd>());
         mGame.Run("wait 1");
         Assert.True(UIWindowMgr.IsWndOpen<ReliveWnd>());
@@ -102,7 +102,7 @@ public class ReliveTests : IDisposable
         string output = mGame.TakeOutput();
         Assert.Contains("[sound] die", output);
         // The death effect is gone once its clip has played.
-        Assert.DoesNotContain(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "suijian2" && ((Vector2)go.transform.position).Equals(me.mDiePos));
+        Assert.False(GameFixture.DeathEffectAt(me.mDiePos));
 
         Assert.Equal(mEnemy.mName, Text(Relive + "TxtKiller"));
         Assert.Equal("5", Digits(Relive + "ImgReliveCostInk"));
