@@ -286,8 +286,8 @@ public class ArenaTests : IDisposable
             Vector3 label = GameObject.Find(Battle + "Players/" + sword.mName).transform.position;
             Vector2 p = sword.GetWorldPosition();
             // 720 screen pixels show 10 world units, so a unit is 72 pixels from the centre.
-            Assert.Equal((p.x - camera.x) * 72f, label.x, 2);
-            Assert.Equal((p.y - camera.y) * 72f, label.y, 2);
+            Assert.Equal((p.x - camera.x) * 72f, label.x, 0.01);
+            Assert.Equal((p.y - camera.y) * 72f, label.y, 0.01);
         }
         mGame.TakeOutput();
     }
