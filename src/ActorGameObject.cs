@@ -59,7 +59,7 @@ public class ActorGameObject : MonoBehaviour
     {
         Vector3 anotherPosition = byLocalPosition;
         mCacheTrans.localPosition += anotherPosition;
-        mRig2d.MovePosition(mCacheTrans.localPosition);
+        mRig2d.MovePosition(mCacheTrans.position);
     }
 
     public void LocalRotateTo(Vector3 toLocalEulerAngles)

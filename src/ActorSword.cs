@@ -319,7 +319,7 @@ public class ActorSword : Actor
 		{
 			ability = ActorAbility.Normal;
 		}
-		else if(mEnergy.Val < CsvGeneral.GetInt(9))
+		else if(mEnergy.Val <= CsvGeneral.GetInt(9))
 		{
 			ability = ActorAbility.Medium;
 		}

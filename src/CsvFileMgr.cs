@@ -8,6 +8,7 @@
  * scrambling every .csv in LocalSet into Resources/LocalSet as .bytes files.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
@@ -234,10 +235,10 @@ public class CsvFileMgr {
 		if (type.IsPrimitive) {
 			// 空字符串时候赋默认初值
 			if (string.CompareOrdinal(value, string.Empty) == 0) {
-				// Empty int cells become 0 and empty bool cells become false instead of reaching
-				// Parse.
+				// Empty int and float cells become 0 of their own type and empty bool cells become
+				// false instead of reaching Parse.
 				if (type == typeof(int) || type == typeof(float)) {
-					return 0;
+					return Convert.ChangeType(0, type);
 				} else if (type == typeof(bool)) {
 					return false;
 				}
@@ -248,7 +249,7 @@ public class CsvFileMgr {
 			if (type == typeof(int)) {
 				return Convert.ChangeType(int.Parse(value), type);
 			} else if (type == typeof(float)) {
-		    	return Convert.ChangeType(float.Parse(value), type);
+		    	return Convert.ChangeType(float.Parse(value, CultureInfo.InvariantCulture), type);
 			} else if (type == typeof(bool)) {
 				return Convert.ChangeType(bool.Parse(value), type);
 			}
@@ -407,7 +408,7 @@ public class CsvFileMgr {
                 codeString = value.ToString();
             } else if (type == typeof(float)) {
                 float value = Convert.ToSingle(instance);
-                codeString = value.ToString();
+                codeString = value.ToString(CultureInfo.InvariantCulture);
             } else if (type == typeof(bool)) {
                 bool value = Convert.ToBoolean(instance);
                 codeString = value.ToString();

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /** 游戏通用配置表对应的实体类 */
 public class CsvGeneral : CsvFile {
 
@@ -36,8 +38,9 @@ public class CsvGeneral : CsvFile {
 		CsvGeneral csvGeneral = GetCsvData(id);
 		if (csvGeneral != null) {
 			float val = 0;
-			// Parsing follows the current culture, and a failed parse or a missing id gives 0.
-			bool isSucceed = float.TryParse(csvGeneral.content, out val);
+			// The table writes decimals with a dot in every culture, and a failed parse or a
+			// missing id gives 0.
+			bool isSucceed = float.TryParse(csvGeneral.content, NumberStyles.Float, CultureInfo.InvariantCulture, out val);
 			if (isSucceed) {
 				return val;
 			}

@@ -39,15 +39,15 @@ public class CsvNickNameCN : CsvFile {
 	/** 打乱表内的顺序 */
 	public static List<string> Shuffle(List<string> list) {
 		System.DateTime now = System.DateTime.Now;
-		// The seed is the hash of the current time's text, which changes once per second, so calls
-		// within the same second give the same order.
-		int seed = now.ToString().GetHashCode();
+		// The seed is the hash of the current time's ticks, so calls within the same second give
+		// different orders.
+		int seed = now.Ticks.GetHashCode();
 		System.Random ran = new System.Random(seed);
 		int count = list.Count;
 		for (int i = 0; i < count; i++) {
-			// Each slot is swapped with a slot picked from the whole list, and the list passed in
-			// is changed in place as well as returned.
-			int num = ran.Next(0, count);
+			// Each slot is swapped with a slot picked from itself to the end, so every order is
+			// as likely, and the list passed in is changed in place as well as returned.
+			int num = ran.Next(i, count);
 			string str = list[num];
 			list[num] = list[i];
 			list[i] = str;

@@ -39,14 +39,15 @@ public class CsvNickNameEN : CsvFile {
 	/** 打乱表内的顺序 */
 	public static List<string> Shuffle(List<string> list) {
 		System.DateTime now = System.DateTime.Now;
-		// The seed comes from the time's text, which changes only once per second, so two calls in
-		// the same second give matching orders.
-		int seed = now.ToString().GetHashCode();
+		// The seed comes from the time's ticks, so two calls in the same second give different
+		// orders.
+		int seed = now.Ticks.GetHashCode();
 		System.Random ran = new System.Random(seed);
 		int count = list.Count;
 		for (int i = 0; i < count; i++) {
-			// This swaps with any slot in the whole list and changes the caller's list in place.
-			int num = ran.Next(0, count);
+			// This swaps with a slot from itself to the end, so every order is as likely, and
+			// changes the caller's list in place.
+			int num = ran.Next(i, count);
 			string str = list[num];
 			list[num] = list[i];
 			list[i] = str;

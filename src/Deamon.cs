@@ -1,7 +1,7 @@
 /*
  * Runs every registered IDrivedAction once per Update call, passing the time value straight to
  * Drive. Register and UnRegister only queue the action. The queues are applied at the start of the
- * next Update, removals first, so the driven list never changes while it is being walked.
+ * next Update, additions first, so the driven list never changes while it is being walked.
  */
 using System;
 using System.Collections.Generic;
@@ -20,10 +20,17 @@ public class Deamon : Singleton<Deamon> {
     }
 
     /// <summary>
-    /// Removals run before additions. So an action registered and then unregistered before the same
-    /// Update stays registered, and an action registered twice is driven twice per Update.
+    /// Additions run before removals. So an action registered and then unregistered before the same
+    /// Update is not driven, and an action registered twice is driven twice per Update.
     /// </summary>
     public void Update(float time) {
+        count = addList.Count;
+        for (int i = 0; i < count; i ++) {
+            IDrivedAction action = addList[i];
+            drivedActionList.Add(action);
+        }
+        addList.Clear();
+
         count = removeList.Count;
         for (int i = 0; i < count; i++) {
             IDrivedAction action = removeList[i];
@@ -32,13 +39,6 @@ public class Deamon : Singleton<Deamon> {
             }
         }
         removeList.Clear();
-
-        count = addList.Count;
-        for (int i = 0; i < count; i ++) {
-            IDrivedAction action = addList[i];
-            drivedActionList.Add(action);
-        }
-        addList.Clear();
 
         count = drivedActionList.Count;
         for (int i = 0; i < count; i ++) {

@@ -37,7 +37,7 @@ public class DragHandleCtrl : WndCtrl, IBeginDragHandler, IDragHandler, IEndDrag
 
         if (distance > mDragMaxRadius)
         {
-            radialPos = directionNorm * mDragMaxRadius;
+            radialPos = mInitHandlePos + directionNorm * mDragMaxRadius;
         }
 
         mRectHandle.anchoredPosition = radialPos;

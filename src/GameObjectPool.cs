@@ -18,8 +18,12 @@ public class GameObjectPool<T> where T : MonoBehaviour,Iretrievable {
     }
 
     public static T Get(T prefab) {
-        if (stack.Count > 0) {
-            return stack.Pop();
+        // An object destroyed since it was recycled, as a scene load does, is dropped.
+        while (stack.Count > 0) {
+            T ob = stack.Pop();
+            if (ob != null) {
+                return ob;
+            }
         }
         return Object.Instantiate(prefab);
     }

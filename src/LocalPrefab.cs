@@ -8,6 +8,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /** 本地数据持久化 */
 /** 内容：通过数据键值对(key,value)表示玩家存档数据，以分割字符拼接成字符串存储到文件之中 */
@@ -89,8 +90,9 @@ public class LocalPrefab {
         }
         string val = playerPrefabDict[fieldName];
         float temp;
-        // Parsing uses the current culture, as SetFloat's ToString does.
-        bool isOk = float.TryParse(val, out temp);
+        // Parsing uses the invariant culture, as SetFloat's ToString does, so no comma enters
+        // the record's one cell.
+        bool isOk = float.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out temp);
         if (!isOk) {
             temp = defaultVal;
         }
@@ -120,9 +122,9 @@ public class LocalPrefab {
 
     public static void SetFloat(string fieldName, float val) {
         if (playerPrefabDict.ContainsKey(fieldName)) {
-            playerPrefabDict[fieldName] = val.ToString();
+            playerPrefabDict[fieldName] = val.ToString(CultureInfo.InvariantCulture);
         } else {
-            playerPrefabDict.Add(fieldName, val.ToString());
+            playerPrefabDict.Add(fieldName, val.ToString(CultureInfo.InvariantCulture));
         }
         SaveRecord();
     }

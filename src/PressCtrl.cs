@@ -32,22 +32,22 @@ public class PressCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        mIsDown = false;
-
-        if (mOnPointerUp != null)
+        if (mIsDown && mOnPointerUp != null)
         {
             mOnPointerUp();
         }
+
+        mIsDown = false;
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        mIsDown = false;
-
-        if (mOnPointerUp != null)
+        if (mIsDown && mOnPointerUp != null)
         {
             mOnPointerUp();
         }
+
+        mIsDown = false;
     }
 
     public void SetInteratable(bool interatable)

@@ -58,8 +58,11 @@ public class RankPanelCtrl : MonoBehaviour
                 }
             }
 
-            CsvBattleActor csvData2 = CsvBattleActor.GetCsvData(myRank.mPlayerId);
-            mMyRank.SetVal(nRank, myRank.mName, myRank.mScore, csvData2.rank_color);
+            if (myRank != null)
+            {
+                CsvBattleActor csvData2 = CsvBattleActor.GetCsvData(myRank.mPlayerId);
+                mMyRank.SetVal(nRank, myRank.mName, myRank.mScore, csvData2.rank_color);
+            }
             mTxtViewNum.text = "观战人数: " + Singleton<CombatMgr>.instance.mActorSwords.Count.ToString();
         }
     }

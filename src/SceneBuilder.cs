@@ -54,6 +54,11 @@ public class SceneBuilder : MonoBehaviour
 
     void OnDrawGizmos()
     {
+        if (mSceneInfo == null)
+        {
+            return;
+        }
+
         Color old = Gizmos.color;
 
         Gizmos.color = Color.red;

@@ -55,7 +55,7 @@ public class SceneEditor : MonoBehaviour {
             mXMax = right.localPosition.x - mBoundRight.size.x * right.localScale.x - 1.3f;
 
             mYMin = bottom.localPosition.y + mBoundBottom.size.x * bottom.localScale.x + 1.3f;
-            mYMax = top.localPosition.y - mBoundTop.size.x * bottom.localScale.x - 1.3f;
+            mYMax = top.localPosition.y - mBoundTop.size.x * top.localScale.x - 1.3f;
         }
 
         mCamera = Camera.main;

@@ -166,7 +166,7 @@ public class ArenaTests : IDisposable
         Assert.Equal((100 + 10 * near) / 200f, GameObject.Find(Battle + "SldEnergy").GetComponent<Slider>().value, 3);
 
         int[] levels = { 40, 100, 120, 150, 200 };
-        string[] looks = { null, "jian_01", "jian_02", "jian_03", "jian_03" };
+        string[] looks = { null, "jian_01", "jian_02", "jian_02", "jian_03" };
         for (int i = 0; i < levels.Length; i++)
         {
             me.mEnergy.Set(levels[i]);

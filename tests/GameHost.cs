@@ -5,6 +5,7 @@
  */
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -141,5 +142,21 @@ public class GameFixture
         }
         mOut.GetStringBuilder().Clear();
         mErr.GetStringBuilder().Clear();
+    }
+}
+
+/** Makes the test's thread write decimals with a comma, as a German device does, until disposed. */
+public sealed class CommaDecimals : IDisposable
+{
+    CultureInfo mCulture = CultureInfo.CurrentCulture;
+
+    public CommaDecimals()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+    }
+
+    public void Dispose()
+    {
+        CultureInfo.CurrentCulture = mCulture;
     }
 }

@@ -142,6 +142,14 @@ public class DialogTests
 
         mGame.Run("wait 0.5");
         Assert.False(UIWindowMgr.IsWndOpen<TipsWnd>());
+
+        // A round's scene loads destroy the recycled tips; the next tip is a new one that moves on.
+        mGame.StartBattle();
+        mGame.Run("wait 0.04");
+        mGame.QuitBattle();
+        UIWindowMgr.ShowTips("third");
+        mGame.Run("wait 1.6");
+        Assert.False(UIWindowMgr.IsWndOpen<TipsWnd>());
         mGame.TakeOutput();
     }
 }

@@ -50,7 +50,7 @@ public class RulesTests
     public void ScrambledCsvLoadsBackIntoRows()
     {
         string csv = Path.Combine(Application.dataPath, "LocalSet", "testrow.csv");
-        File.WriteAllText(csv, "id,items,pos,count,label\n1,3; 5;7,1;2.5;0,,one\n2,,0;0;0,4,two\n1,9,0;0;0,9,again\n3,1,0;0;0\n4,1,0;0;0,1,after\n");
+        File.WriteAllText(csv, "id,items,pos,count,label\n1,3; 5;7,1;2.5;0,,one\n2,,1;;3,4,two\n1,9,0;0;0,9,again\n3,1,0;0;0\n4,1,0;0;0,1,after\n");
         CsvFileMgr.CopyLocalSet();
         File.Delete(csv);
         Assert.NotEqual("id", File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "LocalSet", "testrow.bytes")).Substring(0, 2));
@@ -59,6 +59,8 @@ public class RulesTests
         Dictionary<int, CsvTestRow> table = null;
         MethodInfo load = typeof(CsvFileMgr).GetMethod("LoadCsvFile", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(typeof(int), typeof(CsvTestRow));
         object[] args = new object[] { table };
+        // A device that writes decimals with a comma reads the tables' dotted decimals all the same.
+        using CommaDecimals comma = new CommaDecimals();
         load.Invoke(null, args);
         table = (Dictionary<int, CsvTestRow>)args[0];
 
@@ -67,6 +69,8 @@ public class RulesTests
         Assert.Equal(new List<int> { 3, 5, 7 }, table[1].items);
         Assert.Empty(table[2].items);
         Assert.Equal(2.5f, table[1].pos.y);
+        Assert.Equal(new Vector3(1, 0, 3), table[2].pos);
+        Assert.Equal(0.2f, CsvGeneral.GetFloat(12));
         Assert.Equal(0, table[1].count);
         Assert.Equal("one", table[1].label);
         Assert.Contains("Key重复", mGame.TakeErrors());
@@ -75,6 +79,8 @@ public class RulesTests
     [Fact]
     public void SavedValuesReadBackAfterInitReloadsTheRecord()
     {
+        // A float saved on a device that writes decimals with a comma keeps the record readable.
+        using CommaDecimals comma = new CommaDecimals();
         LocalPrefab.SetInt("TestInk", 42);
         LocalPrefab.SetString("TestName", "Bob");
         LocalPrefab.SetFloat("TestVolume", 0.25f);
@@ -97,7 +103,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void DeamonAppliesRemovalsBeforeAdditions()
+    public void DeamonAppliesAdditionsBeforeRemovals()
     {
         Deamon deamon = new Deamon();
         DrivenAction a = new DrivenAction();
@@ -108,9 +114,11 @@ public class RulesTests
         deamon.RegisterAsDrivedAction(pending);
         deamon.UnRegisterAsDrivedAction(a);
         deamon.Update(0.1f);
-        Assert.Equal(1, a.mDriven);
+        Assert.Equal(0, a.mDriven);
         Assert.Equal(0, pending.mDriven);
 
+        deamon.RegisterAsDrivedAction(a);
+        deamon.Update(0.1f);
         deamon.UnRegisterAsDrivedAction(a);
         deamon.Update(0.1f);
         Assert.Equal(1, a.mDriven);
