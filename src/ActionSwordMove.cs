@@ -8,7 +8,7 @@ public class ActionSwordMove : ActionBase
 
     public ActionSwordMove(Vector2 direction)
     {
-        MOVE_TIME = CsvGeneral.GetFloat(4);
+        MOVE_TIME = CsvGeneral.GetFloat((int)GeneralKey.CodeMoveTime);
         mDirection = direction;
         mTimer = 0;
     }

@@ -35,8 +35,8 @@ public class ActorSword : Actor
 		mCurAbility = CalcActorAbility();
 		SetAppearance(mCurAbility);
 
-		mSpeedUpCost = CsvGeneral.GetInt(11);
-		mSpeedUpTime = CsvGeneral.GetFloat(12);
+		mSpeedUpCost = CsvGeneral.GetInt((int)GeneralKey.CodeSpeedUpCost);
+		mSpeedUpTime = CsvGeneral.GetFloat((int)GeneralKey.CodeSpeedUpTime);
 	}
 
 	public void AddMove(Vector2 direction)
@@ -81,7 +81,7 @@ public class ActorSword : Actor
 	public void StartTactics()
 	{
 		mHeartbeat.RegisterHeartbeat(HeartbeatType.Tactics, OnHeartbeat_Tactics);
-		mHeartbeat.SetHeartbeatInterval(HeartbeatType.Tactics, CsvGeneral.GetFloat(3));
+		mHeartbeat.SetHeartbeatInterval(HeartbeatType.Tactics, CsvGeneral.GetFloat((int)GeneralKey.CodeTacticsTime));
 	}
 
 	private void OnHeartbeat_Tactics()
@@ -311,19 +311,19 @@ public class ActorSword : Actor
 	{
 		ActorAbility ability = ActorAbility.Weak;
 
-		if(mEnergy.Val <= CsvGeneral.GetInt(7))
+		if(mEnergy.Val <= CsvGeneral.GetInt((int)GeneralKey.CodeActorWeak))
 		{
 			ability = ActorAbility.Weak;
 		}
-		else if(mEnergy.Val <= CsvGeneral.GetInt(8))
+		else if(mEnergy.Val <= CsvGeneral.GetInt((int)GeneralKey.CodeActorNormal))
 		{
 			ability = ActorAbility.Normal;
 		}
-		else if(mEnergy.Val <= CsvGeneral.GetInt(9))
+		else if(mEnergy.Val <= CsvGeneral.GetInt((int)GeneralKey.CodeActorMedium))
 		{
 			ability = ActorAbility.Medium;
 		}
-		else if(mEnergy.Val <= CsvGeneral.GetInt(10))
+		else if(mEnergy.Val <= CsvGeneral.GetInt((int)GeneralKey.CodeActorStrong))
 		{
 			ability = ActorAbility.Strong;
 		}

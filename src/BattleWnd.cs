@@ -132,7 +132,7 @@ public class BattleWnd : WindowBase
                 if (player.mEnergy.IsDirty)
                 {
                     mSldEnergy.value = (float)player.mEnergy.Val / player.mEnergy.mMaxVal;
-                    if (player.mEnergy.Val >= CsvGeneral.GetInt(11))
+                    if (player.mEnergy.Val >= CsvGeneral.GetInt((int)GeneralKey.CodeSpeedUpCost))
                     {
                         mBtnSpeedUp.SetInteratable(true);
                     }

@@ -79,11 +79,11 @@ public class CombatMgr : Singleton<CombatMgr>,IDrivedAction
 			float unbeatableTime;
 			if(act.is_me)
 			{
-				unbeatableTime = CsvGeneral.GetFloat(6);
+				unbeatableTime = CsvGeneral.GetFloat((int)GeneralKey.CodePlayerUnBeatableTime);
 			}
 			else
 			{
-				unbeatableTime = CsvGeneral.GetFloat(13);
+				unbeatableTime = CsvGeneral.GetFloat((int)GeneralKey.CodeOtherUnBatableTime);
 			}
 
 
@@ -285,7 +285,7 @@ public class CombatMgr : Singleton<CombatMgr>,IDrivedAction
 			Vector2 pos = Singleton<CombatMgr>.instance.mScene.RandomPosInScene();
 			actorSword.LocalMoveTo(pos);
 
-			StatusUnBeatable statusBeat = new StatusUnBeatable(actorSword, CsvGeneral.GetFloat(6)); 
+			StatusUnBeatable statusBeat = new StatusUnBeatable(actorSword, CsvGeneral.GetFloat((int)GeneralKey.CodePlayerUnBeatableTime)); 
 			actorSword.AddStatus(statusBeat);
 		}
 

@@ -18,7 +18,7 @@ public class TacticsAttack : Tactics
 			IsEnd = true;
 			return;
 		}
-		if(mActor.mEnergy.Val < CsvGeneral.GetInt(11))
+		if(mActor.mEnergy.Val < CsvGeneral.GetInt((int)GeneralKey.CodeSpeedUpCost))
 		{
 			mActor.mWillSpeed = false;
 			IsEnd = true;

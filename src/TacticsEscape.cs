@@ -54,7 +54,7 @@ public class TacticsEscape : Tactics
 			});
 		Vector2 escapeDirection = FindEscapeDirection(enemys);
 		mActor.AddMove(escapeDirection);
-		if(mActor.mEnergy.Val >= CsvGeneral.GetInt(11))
+		if(mActor.mEnergy.Val >= CsvGeneral.GetInt((int)GeneralKey.CodeSpeedUpCost))
 		{
 			mActor.mWillSpeed = true;
 			mActor.SetSpeedUp(true);
