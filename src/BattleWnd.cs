@@ -58,7 +58,6 @@ public class BattleWnd : WindowBase
             allChildren.Add(mPlayers.GetChild(i).gameObject);
         }
 
-        int remain = allChildren.Count;
         for (int i = 0; i < allChildren.Count; ++i)
         {
             GameObject.Destroy(allChildren[i]);

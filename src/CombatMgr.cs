@@ -294,10 +294,9 @@ public class CombatMgr : Singleton<CombatMgr>,IDrivedAction
 
 	private ActorSword CreateActor(CsvBattleActor csvBattleActor, string name)
 	{
-		CsvBattleActor actor = csvBattleActor;
-		ActorSword actorSword = new ActorSword(actor);
-		actorSword.mTeamId = actor.team_id;
-		if(actor.is_me)
+		ActorSword actorSword = new ActorSword(csvBattleActor);
+		actorSword.mTeamId = csvBattleActor.team_id;
+		if(csvBattleActor.is_me)
 		{
 			mActorSword = actorSword;
 			mActorSword.SetName(mMyName);
@@ -313,7 +312,7 @@ public class CombatMgr : Singleton<CombatMgr>,IDrivedAction
 		{
 			mOnAddSword(actorSword);
 		}
-		if(!actor.is_me)
+		if(!csvBattleActor.is_me)
 		{
 			actorSword.StartTactics();
 		}

@@ -247,11 +247,11 @@ public class CsvFileMgr {
 			// int.Parse, float.Parse and bool.Parse throw on malformed text, and nothing here
 			// catches the exception.
 			if (type == typeof(int)) {
-				return Convert.ChangeType(int.Parse(value), type);
+				return int.Parse(value);
 			} else if (type == typeof(float)) {
-		    	return Convert.ChangeType(float.Parse(value, CultureInfo.InvariantCulture), type);
+		    	return float.Parse(value, CultureInfo.InvariantCulture);
 			} else if (type == typeof(bool)) {
-				return Convert.ChangeType(bool.Parse(value), type);
+				return bool.Parse(value);
 			}
 		}
 		

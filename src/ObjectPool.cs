@@ -16,8 +16,7 @@ public class ObjectPool<T> where T : IRecyclable ,new()
             objectList.Remove(t);
             return t;
         }
-        T instance =  new T();
-        return instance;
+        return new T();
     }
 
     public static void Recycle(T instance){

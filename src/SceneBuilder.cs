@@ -39,7 +39,7 @@ public class SceneBuilder : MonoBehaviour
         {
             for (int i = 0; i < width; i++)
             {
-                GameObject bg = Instantiate(mGoTileUnit) as GameObject;
+                GameObject bg = Instantiate(mGoTileUnit);
                 bg.name = string.Format("cell({0}, {1})", i, j);
                 SpriteRenderer sr = bg.GetComponent<SpriteRenderer>();
                 sr.sprite = mSkin;

@@ -17,7 +17,7 @@ public class SceneInfo
 
         Camera camera = Camera.main;
         float vert = camera.orthographicSize;
-        float horz = vert * (((float)Screen.width) / ((float)Screen.height));
+        float horz = vert * ((float)Screen.width / Screen.height);
 
         mXMin = -mWidth + horz;
         mXMax = mWidth - horz;

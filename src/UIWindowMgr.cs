@@ -65,8 +65,7 @@ public class UIWindowMgr
         GameObject goWnd = ResourceMgr.LoadWndPrefab(wndName);
         GameObject goWndInst = GameObject.Instantiate(goWnd);
         goWndInst.name = wndName;
-        T wndComponent = goWndInst.GetComponent<T>();
-        wnd = wndComponent as WindowBase;
+        wnd = goWndInst.GetComponent<T>();
 
         // 3根据挂靠的父节点类型，将窗口添加到父节点底下
         WindowType type = WindowType.Normal;
