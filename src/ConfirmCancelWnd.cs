@@ -25,21 +25,21 @@ public class ConfirmCancelWnd : WindowBase
     {
         base.OnWndOpen(biz);
 
-        ConfirmCancelWndBiz csvData = biz as ConfirmCancelWndBiz;
+        ConfirmCancelWndBiz confirmCancelWndBiz = biz as ConfirmCancelWndBiz;
 
-        txtTitle.text = csvData.title;
-        txtContent.text = csvData.content;
-        onConfirm = csvData.onConfirm;
-        onCancel = csvData.onCancel;
+        txtTitle.text = confirmCancelWndBiz.title;
+        txtContent.text = confirmCancelWndBiz.content;
+        onConfirm = confirmCancelWndBiz.onConfirm;
+        onCancel = confirmCancelWndBiz.onCancel;
 
         btnConfirm.gameObject.SetActive(false);
         btnCancel.gameObject.SetActive(false);
 
-        if (csvData.wndType == ConfirmCancelWndType.OnlyCancel)
+        if (confirmCancelWndBiz.wndType == ConfirmCancelWndType.OnlyCancel)
         {
             btnCancel.gameObject.SetActive(true);
         }
-        else if (csvData.wndType == ConfirmCancelWndType.OnlyConfirm)
+        else if (confirmCancelWndBiz.wndType == ConfirmCancelWndType.OnlyConfirm)
         {
             btnConfirm.gameObject.SetActive(true);
         }

@@ -295,10 +295,10 @@ public class CsvFileMgr {
         FileFormatter.FileConfuse(bytes);
 
         // 读取配置表
-        string coveString = FileFormatter.DecryptStringFromBytes(bytes);
+        string recordString = FileFormatter.DecryptStringFromBytes(bytes);
         Dictionary<string, CsvUserRecord> saveRecords = new Dictionary<string, CsvUserRecord>();
         // Keys are read as strings here, so the first field can be any text.
-        LoadCsvFileFromString(ref saveRecords, coveString);
+        LoadCsvFileFromString(ref saveRecords, recordString);
         if (saveRecords.Count == 0) {
             return null;
         }

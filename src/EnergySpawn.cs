@@ -80,8 +80,8 @@ public class EnergySpawn : MonoBehaviour {
             energyGo.transform.localPosition = new Vector3(random_x, random_y, 0f);
             energyGo.name = string.Format("energy({0}, {1})", random_x, random_y);
             energyGo.transform.SetParent(transform, false);
-            EnergyGameObject co = energyGo.GetComponent<EnergyGameObject>();
-            co.Init(CsvEnergy.GetCsvData(1), this);
+            EnergyGameObject energy = energyGo.GetComponent<EnergyGameObject>();
+            energy.Init(CsvEnergy.GetCsvData(1), this);
 
             // Slots are removed by value. Slots with equal values are interchangeable, so removing
             // the first match is enough.

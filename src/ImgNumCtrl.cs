@@ -20,26 +20,26 @@ public class ImgNumCtrl : MonoBehaviour
             mImgNums[i].gameObject.SetActive(false);
         }
 
-        int i1 = 0;
+        int index = 0;
         do
         {
-            int i = num % 10;
+            int digit = num % 10;
             num /= 10;
 
             Sprite spr;
             if (mNumType == NumType.White)
             {
-                spr = ResourceMgr.LoadKillNum(i.ToString());
+                spr = ResourceMgr.LoadKillNum(digit.ToString());
             }
             else
             {
-                spr = ResourceMgr.LoadCountDownNum(i.ToString());
+                spr = ResourceMgr.LoadCountDownNum(digit.ToString());
             }
 
-            mImgNums[i1].gameObject.SetActive(true);
-            mImgNums[i1].sprite = spr;
+            mImgNums[index].gameObject.SetActive(true);
+            mImgNums[index].sprite = spr;
 
-            ++i1;
+            ++index;
 
         } while (num != 0);
     }

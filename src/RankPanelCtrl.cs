@@ -60,8 +60,8 @@ public class RankPanelCtrl : MonoBehaviour
 
             if (myRank != null)
             {
-                CsvBattleActor csvData2 = CsvBattleActor.GetCsvData(myRank.mPlayerId);
-                mMyRank.SetVal(nRank, myRank.mName, myRank.mScore, csvData2.rank_color);
+                CsvBattleActor myCsvData = CsvBattleActor.GetCsvData(myRank.mPlayerId);
+                mMyRank.SetVal(nRank, myRank.mName, myRank.mScore, myCsvData.rank_color);
             }
             mTxtViewNum.text = "观战人数: " + Singleton<CombatMgr>.instance.mActorSwords.Count.ToString();
         }

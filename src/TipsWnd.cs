@@ -18,15 +18,15 @@ public class TipsWnd : WindowBase
 
         base.OnWndOpen(biz);
 
-        TipsWndBiz csvData = biz as TipsWndBiz;
+        TipsWndBiz tipsWndBiz = biz as TipsWndBiz;
 
-        if (csvData.positionRequire)
+        if (tipsWndBiz.positionRequire)
         {
-            AddOneTip(csvData.content, csvData.startPos, csvData.endPos);
+            AddOneTip(tipsWndBiz.content, tipsWndBiz.startPos, tipsWndBiz.endPos);
         }
         else
         {
-            AddOneTip(csvData.content);
+            AddOneTip(tipsWndBiz.content);
         }
     }
 
