@@ -286,7 +286,7 @@ public class CsvFileMgr {
     public static CsvUserRecord LoadRecord() {
         // The record file is userrecord.csv under RECORD_PATH, written by
         // SaveToFile<CsvUserRecord>.
-        string filePath = RECORD_PATH + "/" + typeof(CsvUserRecord).Name.Substring(3).ToLower() + ".csv";
+        string filePath = RECORD_PATH + "/" + typeof(CsvUserRecord).Name.Substring(3).ToLower() + "." + EXTENSION;
         if (!File.Exists(filePath)) {
             return null;
         }
@@ -448,8 +448,8 @@ public class CsvFileMgr {
     public static void CopyLocalSet() {
         // Sources live in Assets/LocalSet, and the scrambled copies go to
         // Assets/Resources/LocalSet, where Resources.Load in LoadCsvFile finds them.
-        string currentCsvDirPath = Application.dataPath + "/LocalSet";
-        string newCsvDirPath = Application.dataPath + "/Resources/LocalSet";
+        string currentCsvDirPath = Application.dataPath + "/" + LOCAL_SET;
+        string newCsvDirPath = Application.dataPath + "/Resources/" + LOCAL_SET;
 
         if (!Directory.Exists(currentCsvDirPath)) {
             LogMgr.Log(ClientLogType.Error, "[CsvFile.cs]CopyLocalSet(), 找不到配置表目录 {0}", currentCsvDirPath);
@@ -470,7 +470,7 @@ public class CsvFileMgr {
         }
 
         // 创建新文件
-        string[] files = Directory.GetFiles(currentCsvDirPath, "*.csv");
+        string[] files = Directory.GetFiles(currentCsvDirPath, "*." + EXTENSION);
         for (int i = 0; i < files.Length; ++i) {
             // Each file is read as UTF-8, encrypted, then scrambled in place before writing.
             string fileString = File.ReadAllText(files[i], Encoding.UTF8);
@@ -481,7 +481,7 @@ public class CsvFileMgr {
             string fileName = Path.GetFileNameWithoutExtension(files[i]);
             // The base name is kept as is, so source files must already carry the lower-case name
             // LoadCsvFile asks for.
-            string filePath = newCsvDirPath + "/" + fileName +".bytes"; // TextAssets必须后缀名为bytes
+            string filePath = newCsvDirPath + "/" + fileName + "." + BIN_CSV_EXT; // TextAssets必须后缀名为bytes
             FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write);
             fs.Write(bytes, 0, bytes.Length);
             fs.Close();
