@@ -70,7 +70,7 @@ public class RulesTests
         Assert.Empty(table[2].items);
         Assert.Equal(2.5f, table[1].pos.y);
         Assert.Equal(new Vector3(1, 0, 3), table[2].pos);
-        Assert.Equal(0.2f, CsvGeneral.GetFloat(12));
+        Assert.Equal(0.2f, CsvGeneral.GetFloat((int)GeneralKey.CodeSpeedUpTime));
         Assert.Equal(0, table[1].count);
         Assert.Equal("one", table[1].label);
         Assert.Contains("Key重复", mGame.TakeErrors());
